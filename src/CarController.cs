@@ -53,9 +53,8 @@ public class CarController : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
-		// Lane index from x: 0 for x≥5, 1 for [0,4.5), 2 for [-4.5,0), 3 below -4.5; x in [4.5,5)
-		// keeps the previous value.
-		if (transform.position.x>=5f) 
+		// Lane index from x: 0 for x≥4.5, 1 for [0,4.5), 2 for [-4.5,0), 3 below -4.5.
+		if (transform.position.x>=4.5f) 
 		{
 			i_PlayerPosition=0;
 		}

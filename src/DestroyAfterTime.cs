@@ -2,6 +2,11 @@ using UnityEngine;
 
 public class DestroyAfterTime : MonoBehaviour 
 {
+	void Start()
+	{
+		DestroyTime();
+	}
+
 	/// <summary>
 	/// Schedules destruction 10 seconds after this method is called.
 	/// </summary>

@@ -270,6 +270,7 @@ public class MCar : MonoBehaviour {
         originalMesh = Object.Instantiate(mesh) as Mesh;
 
         engineSound = transform.GetComponent<AudioSource>();
+        startEngine();
 
 
         sparkiz = GameObject.Find("collisionSparks");
@@ -397,6 +398,7 @@ public class MCar : MonoBehaviour {
                     motorInput = 1f;
                     _nitroBoost = 1.25f;
                     _nitroBoostAcc = 1.25f;
+                    _nitroUsing = 1;
                 }
                 else
                 {
@@ -478,6 +480,7 @@ public class MCar : MonoBehaviour {
                     motorInput = 1f;
                     _nitroBoost = 1.25f;
                     _nitroBoostAcc = 1.25f;
+                    _nitroUsing = 1;
                 }
                 else
                 {
@@ -496,6 +499,7 @@ public class MCar : MonoBehaviour {
                     _carSnds.playNitroEmpty();
                 }
             }
+            UpdatenitroFlames();
         }
         // Nitro refills only when boost is off, at a rate that grows with forward speed: at speed
         // 50 it regains 1% per second. Negative forward speed makes this term negative.

@@ -1158,15 +1158,14 @@ public class MenuController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Buys the car shown in the shop at MoneyNeeded, which ChangeCarsShop sets. Money must be
-	/// strictly greater than the price, so 5000 money cannot buy a 5000 car. An already-owned car
-	/// is left as it is.
+	/// Buys the car shown in the shop at MoneyNeeded, which ChangeCarsShop sets. Money must be at
+	/// least the price. An already-owned car is left as it is.
 	/// </summary>
 	public void BuyCar()
 	{
 		if(PlayerPrefs.GetInt("Car" + i_CurrentShop + "Bought") == 0)
 		{
-			if(PlayerPrefs.GetInt("Money") > MoneyNeeded)
+			if(PlayerPrefs.GetInt("Money") >= MoneyNeeded)
 			{
 				PlayerPrefs.SetInt("Car" + i_CurrentShop + "Bought",1);
 				PlayerPrefs.SetInt("Money",PlayerPrefs.GetInt("Money") - MoneyNeeded);

@@ -10,7 +10,7 @@ using Xunit;
 /// </summary>
 public static class Play
 {
-	public static void Menu()
+	public static string Menu()
 	{
 		PlayerPrefs.DeleteAll();
 		MenuController.i_Mode = 0;
@@ -19,7 +19,7 @@ public static class Play
 		GameController.i_NumberLost = 0;
 		UniversalInput.UpKey = UniversalInput.DownKey = UniversalInput.LeftKey = UniversalInput.RightKey = UniversalInput.NitroKey = false;
 		Host.Start();
-		Do("wait 1");
+		return Do("wait 1");
 	}
 
 	// Endless (mode 1) or the given race level, through the menu's buttons
@@ -31,10 +31,14 @@ public static class Play
 		Do(level == 0 ? "click EndlessNoAI" : "click EndlessOneWay Level" + level);
 	}
 
+	// What the host and the scripts printed
 	public static string Do(params string[] lines)
 	{
 		StringWriter output = new StringWriter();
+		TextWriter console = System.Console.Out;
+		System.Console.SetOut(output);
 		foreach (string line in lines) Host.Do(line, output);
+		System.Console.SetOut(console);
 		return output.ToString();
 	}
 

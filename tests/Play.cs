@@ -28,7 +28,7 @@ public static class Play
 		Menu();
 		Do(menu);
 		Do("click MainMenuPlay", "click CarGaragePanelPlay");
-		Do(level == 0 ? "click EndlessNoAI" : "click EndlessOneWay Level" + level);
+		Do(level == 0 ? "click EndlessNoAI" : "click EndlessOneWay Level" + level, "wait 0");
 	}
 
 	// What the host and the scripts printed

@@ -92,7 +92,14 @@ public static class Host
 			MethodInfo m = b.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
 			if (m != null && m.DeclaringType.Assembly == typeof(MenuController).Assembly)
 			{
-				m.Invoke(b, null);
+				try
+				{
+					m.Invoke(b, null);
+				}
+				catch (TargetInvocationException e)
+				{
+					return e.InnerException.Message;
+				}
 				return null;
 			}
 		}

@@ -47,22 +47,15 @@ namespace UnityEngine
 			return base.GetHashCode();
 		}
 
+		// An asset such as a mesh
 		public static Object Instantiate(Object original)
 		{
-			if (original is GameObject) return Engine.Clone((GameObject)original, null, Quaternion.identity);
-			if (original is Component)
-			{
-				Component c = (Component)original;
-				return Engine.Clone(c.gameObject, null, Quaternion.identity).GetComponent(c.GetType());
-			}
 			return (Object)original.MemberwiseClone();
 		}
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			GameObject go = original as GameObject ?? ((Component)original).gameObject;
-			GameObject copy = Engine.Clone(go, position, rotation);
-			return original is GameObject ? copy : (Object)copy.GetComponent(original.GetType());
+			return Engine.Clone((GameObject)original, position, rotation);
 		}
 
 		public static void Destroy(Object obj)

@@ -193,7 +193,7 @@ public class GameTests
 
 		Put(Car.gameObject, 20, 300);
 		Play.Do("wait 7");
-		Assert.Equal(new Vector3(0, 0, 240).ToString(), Car.transform.position.ToString());
+		Assert.True(Vector3.Distance(new Vector3(0, 0, 240), Car.transform.position) < 0.01f);
 		Assert.Equal(0, Car.forwardSpeed);
 	}
 
@@ -316,10 +316,10 @@ public class GameTests
 		Play.Game(0);
 		Play.Do("press UpArrow", "wait 1");
 		Transform cam = Camera.main.transform;
-		Assert.Equal((Car.transform.position + new Vector3(0, 4.5f, -5.52f)).ToString(), cam.position.ToString());
+		Assert.True(Vector3.Distance(Car.transform.position + new Vector3(0, 4.5f, -5.52f), cam.position) < 0.01f);
 		Assert.Equal(25.5f, cam.eulerAngles.x, 2);
 		Play.Do("click PauseOn", "click Camera2", "wait 0.1");
-		Assert.Equal((Car.transform.position + new Vector3(0, 25.2f, -1.9f)).ToString(), cam.position.ToString());
+		Assert.True(Vector3.Distance(Car.transform.position + new Vector3(0, 25.2f, -1.9f), cam.position) < 0.01f);
 		Assert.Equal(65, cam.eulerAngles.x, 2);
 	}
 

@@ -196,7 +196,8 @@ public static class GameScene
 	static GameObject Marker(string name, int lane, GameObject g_Rival, float offsetZ, bool doCheck)
 	{
 		GameObject g_Marker = Make.Obj(name, null, new Vector3(fl_Lanes[lane], 0, 5 + offsetZ));
-		Make.Box(g_Marker, new Vector3(0, 0.5f, 0), new Vector3(4.5f, 2, 4), true);
+		// carPos markers are narrow, so the rival never touches two at once
+		Make.Box(g_Marker, new Vector3(0, 0.5f, 0), new Vector3(doCheck ? 4.5f : 0.5f, 2, 4), true);
 		AICarPosition position = g_Marker.AddComponent<AICarPosition>();
 		position.g_CarToFollow = g_Rival;
 		position.offsetZ = offsetZ;

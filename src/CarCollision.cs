@@ -55,6 +55,7 @@ public class CarCollision : MonoBehaviour
 				// excludes its upper bound.
 				GameController._instance.fl_TimeRemaining+=Random.Range(20,30);
 				GameController._instance.i_MoneyThisRound+=10;
+				GameController._instance.distance=Vector3.Distance(transform.position,other.transform.position);
 				CheckPointMoney();
 			}
 			else if (MenuController.i_Mode==2) 
@@ -188,8 +189,11 @@ public class CarCollision : MonoBehaviour
 		transform.position=spawnPos;
 		if (GetComponent<MCar>())
 		{
-			// Speed is zeroed so the car does not carry its old momentum from the spawn point.
+			// Speed, body velocity and motor speed are zeroed so the car does not carry its old
+			// momentum from the spawn point.
 			GetComponent<MCar>().forwardSpeed=0;
+			GetComponent<MCar>().motorSpeed=0;
+			rigidbody.velocity=Vector3.zero;
 		}
 	}
 }

@@ -120,7 +120,10 @@ public class GameController : MonoBehaviour
 	void Update () 
 	{
 			fl_TimerToSpawn+=Time.deltaTime;
-			fl_TimeRemaining-=Time.deltaTime;
+			if (!b_FinishedGameOnce) 
+			{
+				fl_TimeRemaining-=Time.deltaTime;
+			}
 			// Traffic is only spawned when the player drives at least 30; below that the timer
 			// just resets.
 			if (fl_TimerToSpawn>fl_timeToSpawn) 
@@ -133,7 +136,7 @@ public class GameController : MonoBehaviour
 			if (fl_TimeRemaining<0 && !b_FinishedGameOnce) 
 			{
 				FinishedGame();
-				// Clamped after finishing so the display never shows negative seconds.
+				// Clamped after finishing; the countdown stops once the game has finished.
 				fl_TimeRemaining=0;
 			}
 
@@ -218,8 +221,9 @@ public class GameController : MonoBehaviour
 	
 	public void CheckRank()
 	{
-		float distancePlayer=Vector3.Distance(g_PlayerCar.transform.position,g_DistanceParticles.transform.position);
-		float distanceAI=Vector3.Distance(g_AICar.transform.position,g_DistanceParticles.transform.position);
+		// Distance left along the road, so a car past the line counts as nearer.
+		float distancePlayer=g_DistanceParticles.transform.position.z-g_PlayerCar.transform.position.z;
+		float distanceAI=g_DistanceParticles.transform.position.z-g_AICar.transform.position.z;
 		label_PreviousMoney.text=PlayerPrefs.GetInt("Money").ToString();
 
 		// Player wins only if still within time and closer to the finish than the rival.

@@ -191,10 +191,12 @@ public class GameTests
 		Assert.Equal(480, GameObject.Find("Forest").transform.position.z, 2);
 		Assert.True(GameObject.Find("Hills") != null);
 
+		Play.Do("press UpArrow", "wait 3", "release UpArrow");
 		Put(Car.gameObject, 20, 300);
-		Play.Do("wait 7");
+		for (int i = 0; i < 80 && Car.transform.position.x > 12; i++) Play.Do("wait 0.1");
 		Assert.True(Vector3.Distance(new Vector3(0, 0, 240), Car.transform.position) < 0.01f);
-		Assert.Equal(0, Car.forwardSpeed);
+		Play.Do("wait 0.1");
+		Assert.True(Car.forwardSpeed < 1);
 	}
 
 	// Drives in lane 1 until the player hits a traffic car, or overtakes one
@@ -245,13 +247,16 @@ public class GameTests
 		Assert.Equal(5010, PlayerPrefs.GetInt("Money"));
 		Assert.InRange(Game.fl_TimeRemaining - time, 19.5f, 29.1f);
 		Assert.InRange(Game.g_DistanceParticles.transform.position.z, 2500, 5000);
-		Assert.StartsWith("Checkpoint crossed", Play.Find<UILabel>("label_TimeLabel").text);
+		string label = Play.Find<UILabel>("label_TimeLabel").text;
+		Assert.StartsWith("Checkpoint crossed", label);
+		Assert.Contains(" " + Game.distance.ToString("f0") + " miles", label);
 
 		Game.fl_TimeRemaining = 0.5f;
 		string shown = Play.Do("wait 2", "show");
 		Assert.Contains("label_Rank: Time over", shown);
 		Assert.Contains("label_MoneyThisRound: 10", shown);
 		Assert.Contains("label_TotalMoney: Total: 5010", shown);
+		Assert.Contains("label_Time: 0 seconds", shown);
 		Assert.Equal(0.00001f, Time.timeScale);
 	}
 
@@ -268,7 +273,7 @@ public class GameTests
 		Assert.Null(GameObject.Find("RestartButton"));
 
 		Play.Do("click FinishedRaceRestart", "wait 0.1");
-		Put(GameObject.Find("RivalCar"), -2.25f, 1000);
+		Put(GameObject.Find("RivalCar"), -2.25f, 1046);
 		Put(Car.gameObject, 2.25f, 999);
 		shown = Play.Do("wait 1.2", "show");
 		Assert.Contains("label_Rank: Blacklist Car Won", shown);
@@ -302,6 +307,15 @@ public class GameTests
 		// It moves into the player's lane
 		Put(Car.gameObject, GameScene.fl_Lanes[3], 0);
 		for (int i = 0; i < 40 && ai.i_CarPosition != 3; i++) Play.Do("wait 0.5");
+		Assert.Equal(3, ai.i_CarPosition);
+
+		// Turning back during a lane change, it keeps the lane it is in
+		Play.Do("wait 0.5");
+		ai.changePositionRandomlyTimer = 0;
+		ai.g_ClosestDistance = GameObject.Find("2");
+		Play.Do("wait 0.1");
+		ai.g_ClosestDistance = GameObject.Find("3");
+		Play.Do("wait 0.5");
 		Assert.Equal(3, ai.i_CarPosition);
 
 		// Behind the player it drives at the player's speed + 15

@@ -5,21 +5,17 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	public enum ForceMode { VelocityChange }
 
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
 		public float drag;
-		public float mass = 1;
 		public Vector3 centerOfMass;
 
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
-			if (mode == ForceMode.Force) velocity = velocity + force / mass * Time.fixedDeltaTime;
-			if (mode == ForceMode.Acceleration) velocity = velocity + force * Time.fixedDeltaTime;
-			if (mode == ForceMode.Impulse) velocity = velocity + force / mass;
-			if (mode == ForceMode.VelocityChange) velocity = velocity + force;
+			velocity = velocity + force;
 		}
 	}
 
@@ -119,8 +115,8 @@ namespace UnityEngine
 			foreach (Tuple<BoxCollider, BoxCollider> pair in touching)
 			{
 				BoxCollider a = pair.Item1, b = pair.Item2;
-				if (now.Contains(pair) || a.destroyed || b.destroyed || !a.enabled || !b.enabled) continue;
-				Tell(a, b, a.isTrigger || b.isTrigger ? "OnTriggerExit" : "OnCollisionExit", a.isTrigger || b.isTrigger);
+				if (now.Contains(pair) || a.destroyed || b.destroyed || !a.enabled || !b.enabled || !(a.isTrigger || b.isTrigger)) continue;
+				Tell(a, b, "OnTriggerExit", true);
 			}
 			touching = now;
 		}
@@ -155,7 +151,7 @@ namespace UnityEngine
 					transform = other.transform,
 					rigidbody = theirs,
 					contacts = new ContactPoint[] { new ContactPoint { point = point } },
-					impactForceSum = v * (mine != null ? mine.mass : 1)
+					impactForceSum = v
 				};
 			}
 			Engine.Send(self.gameObject, message, arg);

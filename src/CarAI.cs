@@ -53,7 +53,7 @@ public class CarAI : MonoBehaviour
 		fl_Speed = GameController.fl_CarAISpeed;
 		// Overwritten by CheckPlayerDistance, which runs at time 0 and then every 2 s. When ahead
 		// of the player, speed drops 5 per check; when behind, it becomes player speed + 15. E.g.
-		// player 30: behind gives 45, ahead gives 40, 35, and so on.
+		// player 30: behind gives 45, ahead gives 40, 35, and so on down to 0.
 		fl_TempSpeed = 10;	//This is the speed the car will be
 
 		//Short pause at start
@@ -78,8 +78,8 @@ public class CarAI : MonoBehaviour
 		//If the AI is closer to the finish
 		if(playerDistance < playerFromFinish)
 		{
-			//Slow it down
-			fl_TempSpeed -= 5;
+			//Slow it down, but not below a standstill
+			fl_TempSpeed = Mathf.Max(fl_TempSpeed - 5, 0);
 
 		}
 		else//Else the AI is behind
@@ -274,8 +274,8 @@ public class CarAI : MonoBehaviour
 		//Wait
 		yield return new WaitForSeconds (0.1f);
 
-		//Go back to normal speed
-		fl_Speed +=fl_Speed/4;
+		//Go back to normal speed: a third of the rest makes up the quarter taken off
+		fl_Speed +=fl_Speed/3;
 	}
 
 	//Extra rotations on the wheels, just for extra effect

@@ -88,7 +88,7 @@ public class CarCollision : MonoBehaviour
 			other.transform.parent.GetComponent<TrafficCar>().g_Overtake1.SetActive(false);
 			other.transform.parent.GetComponent<TrafficCar>().g_Overtake2.SetActive(false);
 		}
-		if (other.gameObject.tag=="CarTraffic" && bool_IsPlayer) 
+		if (other.gameObject.tag=="CarTraffic" && bool_IsPlayer && canShake) 
 		{
 			StartCoroutine(ShakeCameraTime());
 			Camera.main.GetComponent<CameraShakeScript>().Shake(); 
@@ -97,8 +97,7 @@ public class CarCollision : MonoBehaviour
 		
 	IEnumerator ShakeCameraTime()
 	{
-		// canShake blocks for half a second; ShakeCameraTime and Shake are started together on
-		// each player crash.
+		// canShake blocks a new shake for half a second after a player crash starts one.
 		canShake=false;
 		yield return new WaitForSeconds(0.5F);
 		canShake=true;
@@ -162,10 +161,10 @@ public class CarCollision : MonoBehaviour
 		// the next segment joins the current one.
 		road.transform.position=other.transform.position+new Vector3(0,0,g_Road.transform.localScale.z*2.4f);
 		GameObject forest=(GameObject)Instantiate(g_Objects[r],other.transform.localPosition,other.transform.rotation);
-		forest.transform.position=new Vector3(g_Objects[r].transform.position.x,g_Objects[r].transform.position.y,other.transform.position.z*2);
+		forest.transform.position=new Vector3(g_Objects[r].transform.position.x,g_Objects[r].transform.position.y,road.transform.position.z);
 		g_currentTerrain=g_Terrain[t];
 		GameObject theHills=(GameObject)Instantiate(g_currentTerrain,other.transform.position,other.transform.rotation);
-		theHills.transform.position=new Vector3(other.transform.position.x,0,other.transform.position.z)+new Vector3(0,0,other.transform.position.z*1.04f);
+		theHills.transform.position=new Vector3(other.transform.position.x,0,other.transform.position.z)+new Vector3(0,0,g_Road.transform.localScale.z*2.4f);
 	}
 
 	/// <summary>

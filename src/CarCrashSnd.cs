@@ -97,6 +97,7 @@ public class CarCrashSnd : MonoBehaviour
 		{
 			AS_skid.clip=Skid;
 			AS_skid.volume=0.2f;
+			skidVol=0;
 			AS_skid.Play();
 		}
 	}

@@ -502,9 +502,9 @@ public class MCar : MonoBehaviour {
             UpdatenitroFlames();
         }
         // Nitro refills only when boost is off, at a rate that grows with forward speed: at speed
-        // 50 it regains 1% per second. Negative forward speed makes this term negative.
+        // 50 it regains 1% per second. Driving backward refills nothing.
         if(nitro < 100 && !b_nitroOn)
-        nitro += Time.deltaTime / 5 * (forwardSpeed / 10);
+        nitro += Time.deltaTime / 5 * (Mathf.Max(forwardSpeed, 0) / 10);
     }
 
     //Update is called once / frame

@@ -164,6 +164,12 @@ public class MenuController : MonoBehaviour {
 		StartCoroutine(InitializeLevels());
 	}
 	
+	// The Twitter manager outlives the menu, so the handler is taken off when the menu goes
+	void OnDestroy()
+	{
+		SA_Singleton<AndroidTwitterManager>.instance.OnAuthCompleteAction -= OnAuthCompleteAction;
+	}
+	
 	/// <summary>
 	/// Writes default values only for keys that are missing, so existing progress is never
 	/// overwritten. A new install starts with 5000 money and car 0 owned.
@@ -483,7 +489,7 @@ public class MenuController : MonoBehaviour {
 	/// <summary>
 	/// The price of the next upgrade is the current level × 100. For example, brake level 3 costs
 	/// 300. The label switches to "Max Level" above a threshold that differs per car and per stat.
-	/// The buy limits in the Buy* methods use their own numbers.
+	/// The Buy* methods stop at the same levels.
 	/// </summary>
 	private void CheckMoneyNeededForUpgrade()
 	{
@@ -875,7 +881,7 @@ public class MenuController : MonoBehaviour {
 			{
 				if(i_Current == 0)
 				{
-					if(PlayerPrefs.GetInt(s_Upgrades[0]) <= 7)
+					if(PlayerPrefs.GetInt(s_Upgrades[0]) <= 6)
 					{	
 						PlayerPrefs.SetInt(s_Upgrades[0], PlayerPrefs.GetInt(s_Upgrades[0]) + 1);
 						PlayerPrefs.SetInt("Money", PlayerPrefs.GetInt("Money") - i_SpeedMoneyNeeded);
@@ -1022,7 +1028,7 @@ public class MenuController : MonoBehaviour {
 			{
 				if(i_Current == 0)
 				{
-					if(PlayerPrefs.GetInt(s_Upgrades[2]) <= 9)
+					if(PlayerPrefs.GetInt(s_Upgrades[2]) <= 8)
 					{	
 						PlayerPrefs.SetInt(s_Upgrades[2], PlayerPrefs.GetInt(s_Upgrades[2]) + 1);
 						PlayerPrefs.SetInt("Money", PlayerPrefs.GetInt("Money") - i_HandlingMoneyNeeded);
@@ -1228,15 +1234,18 @@ public class MenuController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Unlocks the level chosen in EndlessOneWay, recolours the buttons, charges
-	/// moneyNeededToUnlock and returns to the level list.
+	/// Unlocks the level chosen in EndlessOneWay when money covers moneyNeededToUnlock, recolours
+	/// the buttons, charges the price and returns to the level list.
 	/// </summary>
 	public void YesBuy()
 	{
-		PlayerPrefs.SetInt("Level" + (i_LevelSelected-1),1);
-		
-		StartCoroutine(InitializeLevels());
-		PlayerPrefs.SetInt("Money",PlayerPrefs.GetInt("Money") - moneyNeededToUnlock);
+		if(PlayerPrefs.GetInt("Money") >= moneyNeededToUnlock)
+		{
+			PlayerPrefs.SetInt("Level" + (i_LevelSelected-1),1);
+			
+			StartCoroutine(InitializeLevels());
+			PlayerPrefs.SetInt("Money",PlayerPrefs.GetInt("Money") - moneyNeededToUnlock);
+		}
 		StartCoroutine(IETweenPos(g_MessagePanel,2,0.3f));
 		StartCoroutine(IETweenPos(g_Difficulty,1,0.3f));
 	}
@@ -1315,11 +1324,11 @@ public class MenuController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Steps the shop car with wraparound over g_BoughtCars. i_CarShop keeps its own position,
-	/// separate from the garage index.
+	/// Steps the shop car with wraparound over g_BoughtCars, from the car that the store shows.
 	/// </summary>
 	public void ChangeCarShop()
 	{
+		i_CarShop = i_CurrentShop;
 		if(UIButton.current.name == "RightArrowCarChange")
 		{
 			i_CarShop++;

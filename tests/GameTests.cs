@@ -197,6 +197,14 @@ public class GameTests
 		Assert.True(Vector3.Distance(new Vector3(0, 0, 240), Car.transform.position) < 0.01f);
 		Play.Do("wait 0.1");
 		Assert.True(Car.forwardSpeed < 1);
+
+		// The next trigger's trees and hills stand beside its new road piece
+		Object.Destroy(GameObject.Find("Forest"));
+		Object.Destroy(GameObject.Find("Hills"));
+		Put(Car.gameObject, 2.25f, 719);
+		Play.Do("wait 0.1");
+		Assert.Equal(960, GameObject.Find("Forest").transform.position.z, 2);
+		Assert.Equal(960, GameObject.Find("Hills").transform.position.z, 2);
 	}
 
 	// Drives in lane 1 until the player hits a traffic car, or overtakes one

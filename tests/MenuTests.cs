@@ -116,12 +116,10 @@ public class MenuTests
 		Assert.Equal("Max Level", Play.Find<UILabel>("label_SpeedMoney").text);
 		Assert.Equal("200", Play.Find<UILabel>("label_BrakingMoney").text);
 
-		// Speed stops at level 8 for car 0
-		Play.Do("click BuySpeed");
-		Assert.Equal(8, PlayerPrefs.GetInt("Car1Speed"));
+		// Speed stops at level 7 for car 0, where the label says Max Level
 		money = PlayerPrefs.GetInt("Money");
 		Play.Do("click BuySpeed");
-		Assert.Equal(8, PlayerPrefs.GetInt("Car1Speed"));
+		Assert.Equal(7, PlayerPrefs.GetInt("Car1Speed"));
 		Assert.Equal(money, PlayerPrefs.GetInt("Money"));
 
 		// Too little money flashes the money label
@@ -204,6 +202,12 @@ public class MenuTests
 		Assert.Equal(1, PlayerPrefs.GetInt("Level2"));
 		Assert.Equal(2000, PlayerPrefs.GetInt("Money"));
 		Assert.Equal(Color.blue, Play.Find<UISprite>("Level3").color);
+
+		// Too little money unlocks nothing
+		PlayerPrefs.SetInt("Money", 100);
+		Play.Do("click EndlessOneWay Level4", "click YesBuy", "wait 1");
+		Assert.Equal(0, PlayerPrefs.GetInt("Level3"));
+		Assert.Equal(100, PlayerPrefs.GetInt("Money"));
 
 		PlayerPrefs.SetInt("LevelCompleted0", 1);
 		Play.Do("click EndlessOneWay Level1");

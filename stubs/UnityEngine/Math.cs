@@ -159,6 +159,7 @@ namespace UnityEngine
 		public const float Deg2Rad = (float)(Math.PI / 180);
 
 		public static float Abs(float f) { return Math.Abs(f); }
+		public static float Max(float a, float b) { return Math.Max(a, b); }
 		public static float Sign(float f) { return f >= 0 ? 1 : -1; }
 		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 

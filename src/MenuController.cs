@@ -100,7 +100,7 @@ public class MenuController : MonoBehaviour {
 	private string rateText 		= string.Empty;
     private string rateUrl 			= "https://play.google.com/store/apps/details?id=com.example.streetguardians";
 	
-	public static bool IsAuntifivated;
+	public static bool IsAuthenticated;
 	
 	/// <summary>
 	/// Builds the PlayerPrefs key table for the upgrades. Car index c (0..4) owns slots 4c..4c+3,
@@ -1525,7 +1525,7 @@ public class MenuController : MonoBehaviour {
 	private void Connect()
 	{
 		// The flag is static, so a successful login is remembered for the rest of the app session.
-		if(!IsAuntifivated)
+		if(!IsAuthenticated)
         {
 			SA_Singleton<AndroidTwitterManager>.instance.AuthenticateUser();
         }
@@ -1533,7 +1533,7 @@ public class MenuController : MonoBehaviour {
 	
 	void OnAuth()
     {
-		IsAuntifivated = true;
+		IsAuthenticated = true;
     }
 	
 	//--------------------------------------

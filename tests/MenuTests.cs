@@ -233,9 +233,9 @@ public class MenuTests
 		Assert.Contains("Facebook: post", Play.Do("click Facebook"));
 		Assert.Contains("Rate: Rate Us", Play.Do("click Rate"));
 		Assert.Contains("Share: Share Twitter", Play.Do("click Twitter"));
-		Assert.False(MenuController.IsAuntifivated);
+		Assert.False(MenuController.IsAuthenticated);
 		Assert.Contains("Twitter: sign in", Play.Do("click Connect"));
-		Assert.True(MenuController.IsAuntifivated);
+		Assert.True(MenuController.IsAuthenticated);
 		Assert.DoesNotContain("Twitter: sign in", Play.Do("click Connect"));
 	}
 

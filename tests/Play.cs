@@ -15,7 +15,7 @@ public static class Play
 		PlayerPrefs.DeleteAll();
 		MenuController.i_Mode = 0;
 		MenuController.i_Control = 1;
-		MenuController.IsAuntifivated = false;
+		MenuController.IsAuthenticated = false;
 		GameController.i_NumberLost = 0;
 		UniversalInput.UpKey = UniversalInput.DownKey = UniversalInput.LeftKey = UniversalInput.RightKey = UniversalInput.NitroKey = false;
 		Host.Start();

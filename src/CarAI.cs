@@ -167,10 +167,9 @@ public class CarAI : MonoBehaviour
 		if(closestDistance > distanceFromPos)
 		{
 			//Subsequent check, sanity check
-			string s = "carPos" + theObject.name;
 			// A matching "carPos" marker must exist in the scene for this check.
-			GameObject temp = GameObject.Find (s);
-			if(temp.GetComponent<AICarPosition>().g_TrafficCar == null) //This position has become free
+			GameObject theMarker = GameObject.Find ("carPos" + theObject.name);
+			if(theMarker.GetComponent<AICarPosition>().g_TrafficCar == null) //This position has become free
 			{
 				closestDistance = distanceFromPos;	//Update distance
 				g_ClosestDistance = theObject;		//Set this as the front closest Position

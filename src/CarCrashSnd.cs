@@ -13,7 +13,7 @@ public class CarCrashSnd : MonoBehaviour
 	protected AudioSource AS_skid;
 	protected AudioSource AS_nitro;
 
-	protected float shkripa;
+	protected float skidTimeLeft;
 	protected float skidVol;
 
 	protected MCar _car;
@@ -35,8 +35,8 @@ public class CarCrashSnd : MonoBehaviour
 	}	
 	void Update()
 	{
-		// Skid volume ramps up by deltaTime to a cap of 0.6, and the skid stops once shkripa runs
-		// out without a fresh playTireSnd call.
+		// Skid volume ramps up by deltaTime to a cap of 0.6, and the skid stops once skidTimeLeft
+		// runs out without a fresh playTireSnd call.
 		if(AS_skid.isPlaying && _car.isGrounded())
 		{
 			if(skidVol<0.6f)
@@ -45,8 +45,8 @@ public class CarCrashSnd : MonoBehaviour
 				if(skidVol>0.6f)skidVol=0.6f;
 			}
 			AS_skid.volume=skidVol;
-			shkripa-=Time.deltaTime;
-			if(shkripa<=0)
+			skidTimeLeft-=Time.deltaTime;
+			if(skidTimeLeft<=0)
 			{
 				AS_skid.Stop();
 			}
@@ -92,7 +92,7 @@ public class CarCrashSnd : MonoBehaviour
 	public void playTireSnd()
 	{
 		// Each call keeps the skid alive for another 0.1 s.
-		shkripa=0.1f;
+		skidTimeLeft=0.1f;
 		if(!AS_skid.isPlaying)
 		{
 			AS_skid.clip=Skid;

@@ -300,8 +300,7 @@ public class GameController : MonoBehaviour
 		// Lanes are drawn without repeat from list_TrafficPos; once all four are used the list
 		// refills with 0–3. The list must not start empty.
 		int theRand=Random.Range(0,list_TrafficPos.Count);
-		int theValue=0;
-		theValue=list_TrafficPos[theRand];
+		int theLane=list_TrafficPos[theRand];
 		list_TrafficPos.RemoveAt(theRand);
 		if (list_TrafficPos.Count<=0) 
 		{
@@ -311,7 +310,7 @@ public class GameController : MonoBehaviour
 			}
 		}
 		int theRand2=Random.Range(0,g_TrafficCars.Length);
-		GameObject theCar=(GameObject)Instantiate(g_TrafficCars[theRand2],g_TrafficSpawnPos[theValue].transform.position,g_TrafficSpawnPos[theValue].transform.rotation);
-		theCar.GetComponent<TrafficCar>().i_CarPos=theValue;
+		GameObject theCar=(GameObject)Instantiate(g_TrafficCars[theRand2],g_TrafficSpawnPos[theLane].transform.position,g_TrafficSpawnPos[theLane].transform.rotation);
+		theCar.GetComponent<TrafficCar>().i_CarPos=theLane;
 	}	
 }

@@ -129,7 +129,7 @@ public class MCar : MonoBehaviour {
 
     public static MCar use_MCar;
     public GameObject g_NitroLine;
-    Vector3 v_tempRotation;
+    Vector3 v_NitroLineRotation;
 
     public UISlider slider_Steering;
     public float fl_SteeringSpeed;
@@ -194,7 +194,7 @@ public class MCar : MonoBehaviour {
 
         // The nitro line's resting rotation is kept so it can be put back after each spin while
         // nitro is held.
-        v_tempRotation = g_NitroLine.transform.localEulerAngles;
+        v_NitroLineRotation = g_NitroLine.transform.localEulerAngles;
 
         currentColorAlpha = colorAlpha;
 
@@ -404,7 +404,7 @@ public class MCar : MonoBehaviour {
                 {
                     b_nitroOn = false;
                     g_NitroLine.SetActive(false);
-                    g_NitroLine.transform.localEulerAngles = v_tempRotation;
+                    g_NitroLine.transform.localEulerAngles = v_NitroLineRotation;
                     _nitroBoost = 1;
                     _nitroBoostAcc = 1;
                     _nitroUsing = 0;
@@ -486,7 +486,7 @@ public class MCar : MonoBehaviour {
                 {
                     b_nitroOn = false;
                     g_NitroLine.SetActive(false);
-                    g_NitroLine.transform.localEulerAngles = v_tempRotation;
+                    g_NitroLine.transform.localEulerAngles = v_NitroLineRotation;
                     _nitroBoost = 1;
                     _nitroBoostAcc = 1;
                     _nitroUsing = 0;
@@ -827,15 +827,15 @@ public class MCar : MonoBehaviour {
 
     private void UpdatenitroFlames()
     {
-        float rant = UnityEngine.Random.Range(0, 360);
-        float rant2 = UnityEngine.Random.Range(0.9f, 1.2f);
-        float rant3 = UnityEngine.Random.Range(0.9f, 1.2f);
-        _nitroFlame1.Rotate(rant, 0, 0);
-        _nitroFlame2.Rotate(-rant, 0, 0);
+        float flameAngle = UnityEngine.Random.Range(0, 360);
+        float flameScaleL = UnityEngine.Random.Range(0.9f, 1.2f);
+        float flameScaleR = UnityEngine.Random.Range(0.9f, 1.2f);
+        _nitroFlame1.Rotate(flameAngle, 0, 0);
+        _nitroFlame2.Rotate(-flameAngle, 0, 0);
 
         // Flame size follows _nitroUsing with a random 0.9 to 1.2 flicker, so at zero the flames
         // collapse.
-        _nitroFlame1.localScale = new Vector3(4, 2, 2) * _nitroUsing * rant2;
-        _nitroFlame2.localScale = new Vector3(4, 2, 2) * _nitroUsing * rant3;
+        _nitroFlame1.localScale = new Vector3(4, 2, 2) * _nitroUsing * flameScaleL;
+        _nitroFlame2.localScale = new Vector3(4, 2, 2) * _nitroUsing * flameScaleR;
     }
 }

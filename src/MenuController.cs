@@ -91,7 +91,7 @@ public class MenuController : MonoBehaviour {
 	/// <summary>
 	/// True while the first page of level buttons is showing; NextLevels flips it.
 	/// </summary>
-	private bool i_Level = true;
+	private bool b_FirstLevelsShown = true;
 	public int moneyNeededToUnlock;
 
 	int i_CarShop;
@@ -1265,9 +1265,9 @@ public class MenuController : MonoBehaviour {
 	public void NextLevels()
 	{
 		audio.PlayOneShot(audio_Click);
-		i_Level = !i_Level;
+		b_FirstLevelsShown = !b_FirstLevelsShown;
 		
-		if(i_Level)
+		if(b_FirstLevelsShown)
 		{
 			g_FirstLevels.SetActive(true);
 			g_SecondLevels.SetActive(false);

@@ -22,7 +22,7 @@ public class CameraController : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// The offset is in world space, so the camera does not turn with the target.
-		transform.position = new Vector3 (g_Target.transform.position.x, g_Target.transform.position.y, g_Target.transform.position.z) + v_PosOffset;
+		transform.position = g_Target.transform.position + v_PosOffset;
 		// Only the pitch is forced. Yaw and roll keep their current values.
 		transform.eulerAngles = new Vector3(v_RotOffset.x, transform.eulerAngles.y, transform.eulerAngles.z);		//Only lock the rotation on the x axis
 	}

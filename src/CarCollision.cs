@@ -109,8 +109,7 @@ public class CarCollision : MonoBehaviour
 	/// </summary>
 	void IncreaseDamage(int theDamage)
 	{
-		float theValue=0;
-		theValue=theDamage/30f;
+		float theValue=theDamage/30f;
 		theDamage=(int)theValue;
 		GameController._instance.fl_Damage+=theDamage;
 		GameController._instance.DamageLabel();
@@ -126,10 +125,9 @@ public class CarCollision : MonoBehaviour
 	//theDistance is the distance from the overtaking car
 	public void OvertakeMoney(float theSpeed,float theDistance)
 	{
-		float theValue=0;
 		// Reward grows with speed and with gap to the overtaken car: speed 120 at distance 5 gives
 		// 12+6=18, truncated to int.
-		theValue=(theSpeed/10)+(theDistance*1.2f);
+		float theValue=(theSpeed/10)+(theDistance*1.2f);
 		int value=(int)theValue;
 		PlayerPrefs.SetInt("Money",PlayerPrefs.GetInt("Money")+value);
 		GameController._instance.LabelMoney();

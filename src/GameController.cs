@@ -213,7 +213,7 @@ public class GameController : MonoBehaviour
 	{
 		// High motor drag slows the car over the 1 s before the finish panel appears and time is
 		// frozen.
-		g_PlayerCar.GetComponent<MCar>().motorDrag=50f;
+		g_PlayerCar.motorDrag=50f;
 		yield return new WaitForSeconds(1);		
 		g_FinishedPanel.SetActive(true);
 		Time.timeScale=0.00001f;

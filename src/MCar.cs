@@ -198,10 +198,10 @@ public class MCar : MonoBehaviour {
 
         currentColorAlpha = colorAlpha;
 
-        scriptWheelFL = (MWheel)wheelFL.GetComponent(typeof(MWheel));
-        scriptWheelFR = (MWheel)wheelFR.GetComponent(typeof(MWheel));
-        scriptWheelRL = (MWheel)wheelRL.GetComponent(typeof(MWheel));
-        scriptWheelRR = (MWheel)wheelRR.GetComponent(typeof(MWheel));
+        scriptWheelFL = wheelFL.GetComponent<MWheel>();
+        scriptWheelFR = wheelFR.GetComponent<MWheel>();
+        scriptWheelRL = wheelRL.GetComponent<MWheel>();
+        scriptWheelRR = wheelRR.GetComponent<MWheel>();
 
         scriptWheelFL.car = this;
         scriptWheelFR.car = this;
@@ -276,8 +276,8 @@ public class MCar : MonoBehaviour {
         sparkiz = GameObject.Find("collisionSparks");
         _carSnds = transform.FindChild("CarSounds").GetComponent<CarCrashSnd>();
 
-        _nitroFlame1 = transform.FindChild("NitroFlameL").transform;
-        _nitroFlame2 = transform.FindChild("NitroFlameR").transform;
+        _nitroFlame1 = transform.FindChild("NitroFlameL");
+        _nitroFlame2 = transform.FindChild("NitroFlameR");
         
     }
 
@@ -564,19 +564,17 @@ public class MCar : MonoBehaviour {
 
         if (frontWheelSteering)
         {
-            Transform tempWheel1 = wheelFL;
             rot = Quaternion.LookRotation(new Vector3(steeringInput * (steeringAngle / 90), 0, counterTwist));
             wheelFR.localRotation = rot;
-            tempWheel1.localRotation = rot;
+            wheelFL.localRotation = rot;
         }
 
         if (rearWheelSteering)
         {
-            Transform tempWheel2 = wheelRL;
             // Rear wheels steer opposite to the front ones.
             rot = Quaternion.LookRotation(new Vector3(steeringInput * -1 * (steeringAngle / 90), 0, counterTwist));
             wheelRR.localRotation = rot;
-            tempWheel2.localRotation = rot;
+            wheelRL.localRotation = rot;
         }
         if (frontWheelDrive || rearWheelDrive)
         {
@@ -627,7 +625,7 @@ public class MCar : MonoBehaviour {
         scriptWheelFL.CarUpdate();
         scriptWheelFR.CarUpdate();
 
-        vel = transform.rigidbody.velocity;
+        vel = rigidbody.velocity;
 
         LocalRotsTest = transform.localEulerAngles;
 

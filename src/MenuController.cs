@@ -1272,12 +1272,12 @@ public class MenuController : MonoBehaviour {
 			g_FirstLevels.SetActive(true);
 			g_SecondLevels.SetActive(false);
 			UIButton.current.GetComponent<UISprite>().spriteName = "RightArrow";
-			UIButton.current.GetComponent<UIButton>().normalSprite = UIButton.current.GetComponent<UISprite>().spriteName;
+			UIButton.current.normalSprite = UIButton.current.GetComponent<UISprite>().spriteName;
 		}
 		else
 		{
 			UIButton.current.GetComponent<UISprite>().spriteName = "LeftArrow";
-			UIButton.current.GetComponent<UIButton>().normalSprite = UIButton.current.GetComponent<UISprite>().spriteName;
+			UIButton.current.normalSprite = UIButton.current.GetComponent<UISprite>().spriteName;
 			g_FirstLevels.SetActive(false);
 			g_SecondLevels.SetActive(true);
 		}
@@ -1514,7 +1514,7 @@ public class MenuController : MonoBehaviour {
 	private void RateDialogPopUp() {
         string dialogTitle 		= "Rate Us";
         rateText				= "It would be helpful if you could rate us!!";
-        AndroidRateUsPopUp call 	= AndroidRateUsPopUp.Create(dialogTitle, rateText, rateUrl);
+        AndroidRateUsPopUp.Create(dialogTitle, rateText, rateUrl);
     }
 	
 	public void Twitter()

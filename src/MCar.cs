@@ -351,7 +351,7 @@ public class MCar : MonoBehaviour {
                         // Braking lowers motorInput 5*i_BrakePower times faster than the throttle
                         // raises it; at brake level 2 that is 3*5*2 = 30 per second. The velocity
                         // lerp also bleeds off speed, with a weight that grows with current speed.
-                        motorInput -= Time.deltaTime * 3 * 5 * i_BrakePower;
+                        motorInput -= Time.deltaTime * 3 * BRAKE_MULTIPLIER * i_BrakePower;
                         rigidbody.velocity = Vector3.Lerp(rigidbody.velocity, rigidbody.velocity * 0.9925f, Time.deltaTime * rigidbody.velocity.magnitude);
                     }
                     if (UniversalInput.UpKey)
@@ -443,7 +443,7 @@ public class MCar : MonoBehaviour {
                 {
                     if (Input.GetKey(KeyCode.DownArrow))
                     {
-                        motorInput -= Time.deltaTime * 3 * 5 * i_BrakePower;
+                        motorInput -= Time.deltaTime * 3 * BRAKE_MULTIPLIER * i_BrakePower;
                         rigidbody.velocity = Vector3.Lerp(rigidbody.velocity, rigidbody.velocity * 0.9925f, Time.deltaTime * rigidbody.velocity.magnitude);
                     }
                     if (Input.GetKey(KeyCode.UpArrow))

@@ -155,11 +155,6 @@ namespace UnityEngine
 			return gameObject.GetComponent<T>();
 		}
 
-		public Component GetComponent(Type type)
-		{
-			return gameObject.GetComponent(type);
-		}
-
 		// This object and its active children
 		public Component[] GetComponentsInChildren(Type type)
 		{

@@ -17,6 +17,8 @@ public static class Host
 		Engine.AddScene("MainMenu", MainMenuScene.Build);
 		Engine.AddScene("Game", GameScene.Build);
 		Engine.LoadLevel("MainMenu");
+		// The scene's first frame runs before any touch or key reaches it
+		Engine.Frame(fl_Frame);
 	}
 
 	// Ends at the end of input or when the game quits

@@ -10,7 +10,7 @@ using Xunit;
 /// </summary>
 public static class Play
 {
-	public static string Menu()
+	public static string Start()
 	{
 		PlayerPrefs.DeleteAll();
 		MenuController.i_Mode = 0;
@@ -18,8 +18,12 @@ public static class Play
 		MenuController.IsAuthenticated = false;
 		GameController.i_NumberLost = 0;
 		UniversalInput.UpKey = UniversalInput.DownKey = UniversalInput.LeftKey = UniversalInput.RightKey = UniversalInput.NitroKey = false;
-		Host.Start();
-		return Do("wait 1");
+		return Printed(Host.Start);
+	}
+
+	public static string Menu()
+	{
+		return Start() + Do("wait 1");
 	}
 
 	// Endless (mode 1) or the given race level, through the menu's buttons
@@ -31,13 +35,18 @@ public static class Play
 		Do(level == 0 ? "click EndlessNoAI" : "click EndlessOneWay Level" + level, "wait 0");
 	}
 
-	// What the host and the scripts printed
 	public static string Do(params string[] lines)
+	{
+		return Printed(() => { foreach (string line in lines) Host.Do(line, System.Console.Out); });
+	}
+
+	// What the host and the scripts printed
+	static string Printed(System.Action run)
 	{
 		StringWriter output = new StringWriter();
 		TextWriter console = System.Console.Out;
 		System.Console.SetOut(output);
-		foreach (string line in lines) Host.Do(line, output);
+		run();
 		System.Console.SetOut(console);
 		return output.ToString();
 	}
